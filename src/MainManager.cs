@@ -52,7 +52,7 @@ public class MainManager : MonoBehaviour {
 
     void Awake () {
         LanguageType languageType = LanguageManager.Instance.GetLanguageTypeFromPref ();
-        if (languageType == LanguageType.English) {
+        if (languageType == LanguageType.english) {
             image_logo.sprite = sprite_logo_eng;
         } else if (languageType == LanguageType.korean) {
             image_logo.sprite = sprite_logo_kr;

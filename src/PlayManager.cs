@@ -288,16 +288,16 @@ public class PlayManager : MonoBehaviour
 
     public Champion MakeChampion(string championId, Vector3 position, CharacterStats stats, PlayCharacterStats playStats)
     {
-        if (champion != null)
+        if (this.champion != null)
         {
-            Destroy(champion.gameObject);
-            characters.Remove(champion);
+            Destroy(this.champion.gameObject);
+            characters.Remove(this.champion);
 
-            if (champion.canvasHp != null)
-                Destroy(champion.canvasHp.gameObject);
+            if (this.champion.canvasHp != null)
+                Destroy(this.champion.canvasHp.gameObject);
 
-            if (champion.canvasMessage != null)
-                Destroy(champion.canvasMessage.gameObject);
+            if (this.champion.canvasMessage != null)
+                Destroy(this.champion.canvasMessage.gameObject);
         }
 
         ChampionModel championModelData = RepositoryManager.Instance.GetChampionData(championId);

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AgreePanel : MonoBehaviour {
+    public void CloseAgreePanel () { gameObject.SetActive (false); }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ChampionController : MonoBehaviour {
+    public void CancelAttack () { StopAllCoroutines (); }
+}
