@@ -217,7 +217,7 @@ public class PlayManager : MonoBehaviour
                 pum.UpdateTimer(time, true, true);
             }
 
-            if (newTime <= 0 && !isTimeOver)
+            if (newTime <= 0 && !isTimeOver && !isClear && champion.hp > 0)
             {
                 time = 0f;
 

@@ -22,7 +22,10 @@ public class SyncManager : Singleton<SyncManager> {
     }
 
     public void FBLogin () {
-        FB.LogInWithReadPermissions (new[] { "public_profile" }, result => GetPlayer ("fb_" + result.AccessToken.UserId));
+        FB.LogInWithReadPermissions (new[] { "public_profile" }, result => {
+            if (result.AccessToken == null) FindObjectOfType<MainManager> ().wrapper_login.SetActive (true);
+            else GetPlayer ("fb_" + result.AccessToken.UserId);
+        });
     }
 
     public void GetPlayer (string playerId) {

@@ -1,10 +1,12 @@
 using System;
 using System.Globalization;
 using DarkTonic.MasterAudio;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Host;
+using static UnityEngine.Object;
 using static Xunit.Assert;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -15,11 +17,9 @@ public class GameTests {
         Time.timeScale = 1;
     }
 
-    static T Find<T> () where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T> (); }
-
     static MainManager Title () {
         Load ("Main");
-        return Find<MainManager> ();
+        return FindObjectOfType<MainManager> ();
     }
 
     static void Login () {
@@ -34,7 +34,7 @@ public class GameTests {
         Login ();
         Host.Play ("mission_1", "knight", 1);
         Wait (0.1f);
-        return Find<PlayManager> ();
+        return FindObjectOfType<PlayManager> ();
     }
 
     [Fact]
@@ -80,6 +80,9 @@ public class GameTests {
     [InlineData ("button_googlelogin", "gg_")]
     public void FacebookAndGoogleLogInAsTheirOwnPlayer (string button, string prefix) {
         MainManager main = Title ();
+        FB.cancelled = true;
+        Click ("button_facebooklogin");
+        FB.cancelled = false;
         Click (button);
         if (main.wrapper_newplayer.activeSelf) {
             Type ("input_playername", "Hero");
@@ -134,12 +137,14 @@ public class GameTests {
     [Fact]
     public void HurtChampionBleedsAndDeadChampionFails () {
         PlayManager play = Mission ();
-        play.champion.hp = 10;
+        play.champion.hp = 0;
         play.OnChampionTakeDamage (play.champion, play.enemies[0]);
         True (play.pum.image_blood.color.a > 0);
         Equal ("No!", play.champion.canvasMessage.text_message.text);
+        Wait (17);
         play.OnChampionDead (play.champion, play.enemies[0]);
         Wait (5);
+        False (play.isTimeOver);
         Equal ("Failed", play.resultPanel.text_result.text);
         Equal (8, play.champion.spotLight.spotLight.intensity);
     }
@@ -149,9 +154,11 @@ public class GameTests {
         foreach (bool isTimeOver in new[] { false, true }) {
             PlayManager play = Mission ();
             play.isTimeOver = isTimeOver;
+            Wait (18);
             play.ClearGame ();
             Wait (5);
             Equal (isTimeOver ? null : "Clear", play.resultPanel.text_result.text);
+            Equal (isTimeOver, play.isTimeOver);
         }
     }
 
@@ -214,6 +221,6 @@ public class GameTests {
         Wait (5);
         Click ("button_retry");
         Wait (1);
-        Equal (new[] { 1, 1 }, new[] { Find<PlayManager> ().currentStageId, (int) Time.timeScale });
+        Equal (new[] { 1, 1 }, new[] { FindObjectOfType<PlayManager> ().currentStageId, (int) Time.timeScale });
     }
 }
