@@ -476,7 +476,7 @@ public class PlayManager : MonoBehaviour
     {
         pum.UpdateHpSlider(champion);
 
-        float hpPercent = (float)champion.hp / (float)champion.startingHp;
+        float hpPercent = (float)champion.hp / champion.startingHp;
 
         if (hpPercent < 0.5f)
         {
@@ -541,7 +541,7 @@ public class PlayManager : MonoBehaviour
         {
             pum.UpdateComboPanel(comboCount, Color.red, true);
 
-            int score = (int)Mathf.Pow((float)comboCount, 0.5f) * 10;
+            int score = (int)Mathf.Pow(comboCount, 0.5f) * 10;
             AddScore(score);
         }
 
