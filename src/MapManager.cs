@@ -11,8 +11,7 @@ public class MapManager : MonoBehaviour {
         if (targetMapPrefab != null) {
             GameObject gb = Instantiate (targetMapPrefab, Vector3.zero, Quaternion.identity);
             gb.transform.SetParent (mapContainer);
-            Map target = gb.GetComponent<Map> ();
-            return target;
+            return gb.GetComponent<Map> ();
         } else {
             return null;
         }

@@ -723,8 +723,7 @@ public class PlayManager : MonoBehaviour
 
         if (champion.canvasHp == null)
         {
-            CanvasHp temp = pum.MakeCanvasHp(champion.transform, champion.canvasHpOffset, RepositoryManager.Instance.GetColor("hp_champion"));
-            champion.canvasHp = temp;
+            champion.canvasHp = pum.MakeCanvasHp(champion.transform, champion.canvasHpOffset, RepositoryManager.Instance.GetColor("hp_champion"));
         }
 
         champion.canvasHp.UpdateHpSlider(champion.startingHp, champion.hp);
@@ -808,7 +807,7 @@ public class PlayManager : MonoBehaviour
     public void UpdateMissionLogSuccess(APIResponse response)
     {
         UpdateMissionLogResponse res = JsonConvert.DeserializeObject<UpdateMissionLogResponse>(response.record);
-        PlayerDelta delta = PlayerManager.Instance.SetPlayerData(res.Player);
+        PlayerManager.Instance.SetPlayerData(res.Player);
 
         this.resultPanel.UpdateResultPanel(res);
     }
