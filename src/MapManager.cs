@@ -9,9 +9,9 @@ public class MapManager : MonoBehaviour {
         GameObject targetMapPrefab = PrefabManager.Instance.GetMapPrefab (mapName);
 
         if (targetMapPrefab != null) {
-            GameObject gb = Instantiate (targetMapPrefab, Vector3.zero, Quaternion.identity);
-            gb.transform.SetParent (mapContainer);
-            return gb.GetComponent<Map> ();
+            GameObject mapObject = Instantiate (targetMapPrefab, Vector3.zero, Quaternion.identity);
+            mapObject.transform.SetParent (mapContainer);
+            return mapObject.GetComponent<Map> ();
         } else {
             return null;
         }

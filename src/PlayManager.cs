@@ -541,8 +541,8 @@ public class PlayManager : MonoBehaviour
         {
             pum.UpdateComboPanel(comboCount, Color.red, true);
 
-            int score = (int)Mathf.Pow(comboCount, 0.5f) * 10;
-            AddScore(score);
+            int comboScore = (int)Mathf.Pow(comboCount, 0.5f) * 10;
+            AddScore(comboScore);
         }
 
         comboCount = 0;
@@ -645,14 +645,14 @@ public class PlayManager : MonoBehaviour
 
     public void DestroyChildGameObject(Transform parent)
     {
-        List<GameObject> childrens = new List<GameObject>();
+        List<GameObject> children = new List<GameObject>();
 
         foreach (Transform child in parent)
         {
-            childrens.Add(child.gameObject);
+            children.Add(child.gameObject);
         }
 
-        childrens.ForEach(child => Destroy(child));
+        children.ForEach(child => Destroy(child));
     }
 
     public void UpgradeChampion(UpgradeType upgradeType, int upgradeValue)
@@ -732,8 +732,8 @@ public class PlayManager : MonoBehaviour
 
     public bool MakeEnemyDeadReward(int level, Vector3 position)
     {
-        float randPersent = UnityEngine.Random.Range(0, 100);
-        bool isRewardDrop = randPersent < (40f + level * 2);
+        float randPercent = UnityEngine.Random.Range(0, 100);
+        bool isRewardDrop = randPercent < (40f + level * 2);
 
         if (isRewardDrop)
         {
@@ -762,8 +762,8 @@ public class PlayManager : MonoBehaviour
             else if (coinItemRatio + upgradeItemRatio <= rand &&
                 rand < coinItemRatio + upgradeItemRatio + hpRestoreItemRatio)
             {
-                FieldItem restoreTemp = PrefabManager.Instance.restoreItems[UnityEngine.Random.Range(0, PrefabManager.Instance.restoreItems.Length)];
-                MakeFieldItem(restoreTemp.itemId, position);
+                FieldItem restoreItem = PrefabManager.Instance.restoreItems[UnityEngine.Random.Range(0, PrefabManager.Instance.restoreItems.Length)];
+                MakeFieldItem(restoreItem.itemId, position);
             }
             else if (coinItemRatio + upgradeItemRatio + hpRestoreItemRatio <= rand &&
                 rand < coinItemRatio + upgradeItemRatio + hpRestoreItemRatio + gemItemRatio)
